@@ -16,6 +16,7 @@ public class RN_GameManager : MonoBehaviour
     public const int PHASE_REINFORCE = 0;
     public const int PHASE_ATTACK = 1;
     public const int PHASE_FORTIFY = 2;
+    public enum PHASE { REINFORCEMENT = PHASE_REINFORCE, ATTACK = PHASE_ATTACK, FORTIFY = PHASE_FORTIFY }
 
     public const int MAX_GRID_LEVEL = 3;
     public const int MAX_TROOPS_PER_GRID = 999;

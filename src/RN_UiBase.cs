@@ -56,6 +56,8 @@ public class RN_UiBase : MonoBehaviour
     {
         return y_for_defaultHeight * Screen.height / DEFAULT_HEIGHT;
     }
+    public float X(float x, bool css = false) { return ScaleWidth(x, css); }
+    public float Y(float y) { return ScaleHeight(y); }
 	// Use this for initialization
 	void Start () 
 	{	
