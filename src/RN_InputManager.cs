@@ -136,6 +136,16 @@ public class RN_InputManager : MonoBehaviour
         }
     }
 
+    // The pause button and the tutorial box on screen take their own clicks; the map behind them doesn't.
+    bool IsOnPauseButtonOrMessageBox(Vector3 p)
+    {
+        p.y = Screen.height - p.y;
+        RN_MessageBoxManager mb = gm.hud.mbManager;
+        Rect r = mb.mbCurrent.rectBackgroundFor1024x768;
+        return gm.hud.rectPauseButton.Contains(p) || (mb.IsEnabled() && mb.mbCurrent.IsVisibleNow()
+            && new Rect(gm.hud.X(r.x), gm.hud.Y(r.y), gm.hud.X(r.width), gm.hud.Y(r.height)).Contains(p));
+    }
+
     void Update()
     {
         bIsFingerOnScreen = Input.GetMouseButton(0);
@@ -144,7 +154,7 @@ public class RN_InputManager : MonoBehaviour
         if (!gm.hud.isGameOn || !Input.GetMouseButtonDown(0)) return;
 
         if (gm.hud.DoesThisPointBelongToHud(Input.mousePosition) || gm.bIsGamePaused || gm.hud.AreButtonsLocked()
-            || gm.IsAiPlayingNow() || gm.attackEventPhase != RN_GameManager.ATTACK_EVENT_PHASE_NONE)
+            || IsOnPauseButtonOrMessageBox(Input.mousePosition) || gm.IsAiPlayingNow() || gm.attackEventPhase != RN_GameManager.ATTACK_EVENT_PHASE_NONE)
         {
             return;
         }

@@ -271,7 +271,7 @@ public class RN_PauseMenu : RN_UiBase {
         // Tutorial
         rectQualityLabel.y+=fDifferenceY;
         GUI.Label(rectQualityLabel,dzgTutorial.s,guiStyleText);
-        DrawTutorialSwitchButton(rSwitch,false);
+        DrawTutorialSwitchButton(rSwitch,bIsPauseScreen);
         rSwitch.y+=fDifferenceY;
 
         // Quality
