@@ -13,12 +13,11 @@ public class MenuTests : GameTest
 
     static void Press(GUICall call, int button = 0) => Engine.Click(call.rect.center.x, call.rect.center.y, button);
 
-    /// <summary>Escape, once the menu has counted its 0.4 s, then the frame that shows the result.</summary>
+    /// <summary>Escape, once the menu has counted its 0.4 s.</summary>
     static void Escape()
     {
         Engine.Run(0.5f);
         Engine.PressKey(KeyCode.Escape);
-        Engine.Step();
     }
 
     static string[] Row(float y) => Buttons("buttonTextures").Where(c => c.rect.y == y).Select(c => c.content).ToArray();

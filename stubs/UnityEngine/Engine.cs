@@ -101,9 +101,11 @@ namespace UnityEngine
             Step();
         }
 
+        // The key down for one frame, then the frame that shows what it did.
         public static void PressKey(KeyCode key)
         {
             keysDown.Add(key);
+            Step();
             Step();
         }
 
