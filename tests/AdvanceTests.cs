@@ -8,14 +8,8 @@ public class AdvanceTests : GameTest
     // A single-player game on the simple map, the reinforcements placed on one own hex, END PHASE.
     void ToAdvancePhase()
     {
-        PlayerPrefs.SetInt("Level", RN_GameManager.PHONE_LEVEL);
-        Start();
-        StartSinglePlayer();
-        ClickHex(Gm.GetHexUnitArray().First(h => h.factionID == 0).id);
-        Rect slider = Engine.LastGUI.First(c => c.kind == "HorizontalSlider").rect;
-        Engine.Click(slider.xMax, slider.center.y);
-        Rect endPhase = Shown("DrawTexture", "texEndPhaseButtonEng")[0].rect;
-        Engine.Click(endPhase.center.x, endPhase.center.y);
+        StartSimpleSinglePlayer();
+        ReinforceAndEndPhase(Gm.GetHexUnitArray().First(h => h.factionID == 0).id);
         Engine.Run(0.2f);
         Assert.Equal(RN_GameManager.PHASE_ATTACK, Gm.currentPhase);
     }

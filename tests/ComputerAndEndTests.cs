@@ -43,21 +43,6 @@ public class ComputerAndEndTests : GameTest
             new[] { 122, 1, 1, 1 }, new[] { 125, 1, 1, 3 });
     }
 
-    // The human puts all its reinforcements on that hex and ends the reinforce phase.
-    static void ReinforceAndEndPhase(int id)
-    {
-        ClickHex(id);
-        Rect slider = Engine.LastGUI.First(c => c.kind == "HorizontalSlider").rect;
-        Engine.Click(slider.xMax, slider.center.y);
-        ClickEndPhase();
-    }
-
-    static void ClickEndPhase()
-    {
-        Rect r = Engine.LastGUI.First(c => c.content == "texEndPhaseButtonEng").rect;
-        Engine.Click(r.center.x, r.center.y);
-    }
-
     static int Lamps() => Engine.LastGUI.Count(c => c.kind == "DrawTexture" && c.content.StartsWith("texLampOn"));
 
     static int TotalTroops() => Gm.GetHexUnitArray().Sum(h => h.troops);

@@ -84,4 +84,27 @@ public abstract class GameTest : IDisposable
         Click("PLAY!");
         Engine.Run(0.5f);
     }
+
+    /// <summary>A single-player game on the simple map, chosen as the saved map.</summary>
+    protected void StartSimpleSinglePlayer()
+    {
+        PlayerPrefs.SetInt("Level", RN_GameManager.PHONE_LEVEL);
+        Start();
+        StartSinglePlayer();
+    }
+
+    protected static void ClickEndPhase()
+    {
+        Rect r = Shown("DrawTexture", "texEndPhaseButtonEng")[0].rect;
+        Engine.Click(r.center.x, r.center.y);
+    }
+
+    /// <summary>Places all the reinforcements on this hex through the slider, then END PHASE.</summary>
+    protected static void ReinforceAndEndPhase(int id)
+    {
+        ClickHex(id);
+        Rect slider = Engine.LastGUI.First(c => c.kind == "HorizontalSlider").rect;
+        Engine.Click(slider.xMax, slider.center.y);
+        ClickEndPhase();
+    }
 }

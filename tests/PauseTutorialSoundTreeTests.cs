@@ -19,15 +19,6 @@ public abstract class PauseTutorialSoundTreeTest : GameTest
 
     protected static int OwnHex() => Enumerable.Range(0, Gm.GetLandsAmount()).First(i => Hex(i).factionID == Gm.whoseTurn);
 
-    /// <summary>Places all reinforcements on an own hex and ends the phase, by clicks.</summary>
-    protected static void Reinforce()
-    {
-        ClickHex(OwnHex());
-        Rect s = Shown("HorizontalSlider", "").Single().rect;
-        Engine.Click(s.xMax, s.center.y);
-        ClickOn(Drawn("texEndPhaseButtonEng"));
-    }
-
     /// <summary>Gives hex id to faction f with these troops, through the capture.</summary>
     protected static RN_HexUnit Own(int id, int f, int troops)
     {
@@ -41,13 +32,6 @@ public abstract class PauseTutorialSoundTreeTest : GameTest
 
     /// <summary>An own hex with at least two land neighbours.</summary>
     protected static RN_HexUnit OwnWithNeighbours() => Own(Gm.GetHexUnitArray().First(h => Neighbours(h).Length >= 2).id, 0, 900);
-
-    protected void StartSimple()
-    {
-        PlayerPrefs.SetInt("Level", RN_GameManager.PHONE_LEVEL);
-        Start();
-        StartSinglePlayer();
-    }
 }
 
 public class PauseSoundTreeTests : PauseTutorialSoundTreeTest
@@ -57,10 +41,10 @@ public class PauseSoundTreeTests : PauseTutorialSoundTreeTest
     [Fact]
     public void PauseStopsComputerAndMapAndMainMenuAsksFirst()
     {
-        StartSimple();
+        StartSimpleSinglePlayer();
         Assert.DoesNotContain(Engine.LastGUI, c => c.content.StartsWith("texBalloon") || c.content == "texBox");
-        Reinforce();
-        ClickOn(Drawn("texEndPhaseButtonEng"));
+        ReinforceAndEndPhase(OwnHex());
+        ClickEndPhase();
         Assert.Equal(1, Gm.whoseTurn);
         Click("guiStylePause");
         Assert.True(Gm.bIsGamePaused && Shows("MAIN MENU") && Shows("RESUME"));
@@ -89,7 +73,7 @@ public class PauseSoundTreeTests : PauseTutorialSoundTreeTest
     [Fact]
     public void PauseButtonTakesItsClickFromTheHexBeneath()
     {
-        StartSimple();
+        StartSimpleSinglePlayer();
         Rect p = Gm.hud.rectPauseButton;
         RaycastHit hit = default(RaycastHit);
         float x = Enumerable.Range(0, 20).Select(i => p.x + i * p.width / 20).First(f =>
@@ -103,7 +87,7 @@ public class PauseSoundTreeTests : PauseTutorialSoundTreeTest
     /// <summary>Phase change, rapid attack with capture, then fortify; returns what plays.</summary>
     string PlayEvents()
     {
-        Reinforce();
+        ReinforceAndEndPhase(OwnHex());
         string s = Run("objects SoundManager");
         RN_HexUnit a = OwnWithNeighbours();
         RN_HexUnit b = Own(Neighbours(a)[0].id, 1, 1);
@@ -125,7 +109,7 @@ public class PauseSoundTreeTests : PauseTutorialSoundTreeTest
         foreach (bool on in new[] { true, false })
         {
             PlayerPrefs.SetInt("Sound", on ? 1 : 0);
-            StartSimple();
+            StartSimpleSinglePlayer();
             string s = PlayEvents();
             foreach (string clip in new[] { "playing DING", "playing EXPLOSION", "playing CAPTURED", "playing TANK_PALETTE" })
                 Assert.True(on == s.Contains(clip), clip + " with sound " + on);
@@ -154,7 +138,7 @@ public class PauseSoundTreeTests : PauseTutorialSoundTreeTest
     [Fact]
     public void TreesStandOnLandAndTheSwitchHidesAndShowsThem()
     {
-        StartSimple();
+        StartSimpleSinglePlayer();
         RN_Tree[] trees = Engine.SceneObjects().Select(g => g.GetComponent<RN_Tree>()).Where(t => t != null).ToArray();
         RN_Tree[] onLand = trees.Where(t => t.gameObject.activeSelf).ToArray();
         Assert.Equal(new[] { 6, 4 }, new[] { trees.Length, onLand.Length });
@@ -189,7 +173,7 @@ public class TutorialTests : PauseTutorialSoundTreeTest
     [Fact]
     public void TutorialShowsItsBoxesAlongTheFirstTurn()
     {
-        StartSimple();
+        StartSimpleSinglePlayer();
         Assert.True(Open(Mb.mbWelcome));
         ClickOn(Drawn(Mb.mbWelcome.textEng));
         Assert.True(Open(Mb.mbWelcome));
@@ -205,7 +189,7 @@ public class TutorialTests : PauseTutorialSoundTreeTest
         Engine.Click(s.xMax, s.center.y);
         Assert.True(Open(Mb.mbReinforcement3));
         Close(Mb.mbReinforcement3);
-        ClickOn(Drawn("texEndPhaseButtonEng"));
+        ClickEndPhase();
         Engine.Run(1);
         Assert.False(Open(Mb.mbAdvance0));
         Engine.Run(1.5f);
@@ -231,7 +215,7 @@ public class TutorialTests : PauseTutorialSoundTreeTest
     [Fact]
     public void TutorialSwitchInPauseTakesTheBoxesAwayAtOnce()
     {
-        StartSimple();
+        StartSimpleSinglePlayer();
         Click("guiStylePause");
         ClickSwitch("TUTORIAL");
         Click("RESUME");

@@ -96,9 +96,7 @@ public class TurnTests : GameTest
     [Fact]
     public void ReinforcePlacesTroopsThroughTheSliderThenEndsThePhase()
     {
-        PlayerPrefs.SetInt("Level", RN_GameManager.PHONE_LEVEL);
-        Start();
-        StartSinglePlayer();
+        StartSimpleSinglePlayer();
         int total = Gm.totalExtraTroopsForReinf;
         ClickHex(FirstHex(h => h.factionID != 0).id);
         Assert.Equal(-1, Gm.inputManager.hexUnitSrcId);
@@ -175,9 +173,7 @@ public class TurnTests : GameTest
     [Fact]
     public void ReinforcementsAreTheRoundedLevelsOverThreeAtLeastThree()
     {
-        PlayerPrefs.SetInt("Level", RN_GameManager.PHONE_LEVEL);
-        Start();
-        StartSinglePlayer();
+        StartSimpleSinglePlayer();
         List<RN_HexUnit> hexes = Gm.GetHexUnitArray();
         // Faction 0's levels, the faction's doom, and the count they give.
         var cases = new (int[] levels, bool doomed, int expected)[] {
@@ -206,9 +202,7 @@ public class TurnTests : GameTest
     [Fact]
     public void HexShowsItsTroopsOrThePendingExtraTroops()
     {
-        PlayerPrefs.SetInt("Level", RN_GameManager.PHONE_LEVEL);
-        Start();
-        StartSinglePlayer();
+        StartSimpleSinglePlayer();
         RN_HexUnit hex = Hex(0);
         hex.SetTroopsAmount(30, false);
         hex.SetTroopsAmount(-7, true);
