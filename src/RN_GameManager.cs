@@ -1021,9 +1021,8 @@ public class RN_GameManager : MonoBehaviour
 
     bool CheckIfAllPlayersAreDefeated()
     {
-        // Hex 0 is skipped here and in CheckIfGameEnded. Returns true when no hex from 1 upward
-        // belongs to a non-AI faction.
-        for (int i = 1; i < landsAmount; i++)
+        // Returns true when no land hex belongs to a non-AI faction.
+        for (int i = 0; i < landsAmount; i++)
         {
             if (!factionsList[BringHexUnitByID(i).factionID].bIsAi) return false;
         }

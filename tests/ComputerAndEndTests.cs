@@ -131,7 +131,10 @@ public class ComputerAndEndTests : GameTest
 
         Engine.Run(2.5f);
         Assert.False(Shows("VICTORY!") || Shows("DEFEAT!"));
-        Capture(1, 18);   // the human keeps hex 0, which the checks leave aside
+        Capture(1, 18);   // the human keeps hex 0 alone and plays on
+        Engine.Run(2.5f);
+        Assert.False(Shows("VICTORY!") || Shows("DEFEAT!"));
+        Capture(1, 0);
         Engine.Run(2.5f);
         Assert.True(Shows("DEFEAT!"));
     }
