@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays random clips one after another while enabled, and saves the choice in PlayerPrefs key
-/// "Music" as 1 or 0.
+/// Plays random clips one after another while enabled, and saves the player's choice, made through
+/// SetMusicAvailability, in PlayerPrefs key "Music" as 1 or 0.
 /// </summary>
 public class RN_MusicManager : MonoBehaviour
 {
@@ -17,7 +17,6 @@ public class RN_MusicManager : MonoBehaviour
 		StartRandomMusic();
 		
 		bEnabled = true;
-		PlayerPrefs.SetInt("Music", 1);
 	}
 	
 	/* Disable the background music */
@@ -27,7 +26,6 @@ public class RN_MusicManager : MonoBehaviour
 		gameObject.SetActive(false);
 		
 		bEnabled = false;
-		PlayerPrefs.SetInt("Music", 0);
 		audio.Pause();
 	}
 	
@@ -39,6 +37,7 @@ public class RN_MusicManager : MonoBehaviour
 	/* Set music availability */
 	public void SetMusicAvailability(bool _bEnabled)
 	{
+		PlayerPrefs.SetInt("Music", _bEnabled ? 1 : 0);
 		if (_bEnabled)
 			Enable();
 		else

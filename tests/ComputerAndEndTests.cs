@@ -102,8 +102,11 @@ public class ComputerAndEndTests : GameTest
 
         Engine.Run(2f);
         Assert.True(Shows("VICTORY!"));
+        Assert.False(Gm.musicManager.IsMusicEnabled());
+        Assert.Equal(1, PlayerPrefs.GetInt("Music", 0));   // the end screen keeps the MUSIC setting
         Click("MAIN MENU");
         Assert.True(Shows("SINGLE PLAYER"));
+        Assert.True(Gm.musicManager.IsMusicEnabled());
     }
 
     // A capture as ExecuteAttackResult applies it: the defender loses all its troops to one die.
