@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class RN_FlyingInfoText : MonoBehaviour
 {
-    // Two digits and a sign.
-    const int NUMBER_DIGITS = 3;
+    // Three digits and a sign.
+    const int NUMBER_DIGITS = 4;
     const float DIGIT_SPACING = 0.6f;
     const float SHOW_TIME = 1.5f;
     const float RISE_SPEED = 1.0f;

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class RN_HexUnit : MonoBehaviour
 {
-    // Two digits and a sign.
-    const int NUMBER_DIGITS = 3;
+    // Three digits and a sign.
+    const int NUMBER_DIGITS = 4;
     const float DIGIT_SPACING = 0.6f;
 
     public RN_TextTextureManager textTextureManager;

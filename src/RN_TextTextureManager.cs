@@ -50,8 +50,8 @@ public class RN_TextTextureManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows at most two digits, so 123 displays as "23". The sign needs a third plane, so Init
-    /// must have created enough planes.
+    /// Shows up to three digits, units first, and the sign after them, so Init must have created
+    /// enough planes (four for a three-digit number with its sign).
     /// </summary>
     public void SetTextFromNumber(int number, bool bIsWithPlusOrMinus, bool bIsNegative = false, bool bShowZero = false)
     {
@@ -73,7 +73,11 @@ public class RN_TextTextureManager : MonoBehaviour
             return;
         }
 
-        if (number >= 10)
+        if (number >= 100)
+        {
+            planesNeeded = 3;
+        }
+        else if (number >= 10)
         {
             planesNeeded = 2;
         }
@@ -110,19 +114,16 @@ public class RN_TextTextureManager : MonoBehaviour
         if (number >= 10)
         {
             numberPlanes[1].SetDigit((number / 10) % 10);
-            if (bIsWithPlusOrMinus)
-            {
-                // The sign plane comes after the digits. It gets 10 when the number is not
-                // negative and 11 when it is.
-                numberPlanes[2].SetDigit(!bIsNegative ? 10 : 11);
-            }
         }
-        else
+        if (number >= 100)
         {
-            if (bIsWithPlusOrMinus)
-            {
-                numberPlanes[1].SetDigit(!bIsNegative ? 10 : 11);
-            }
+            numberPlanes[2].SetDigit((number / 100) % 10);
+        }
+        if (bIsWithPlusOrMinus)
+        {
+            // The sign plane comes after the digits. It gets 10 when the number is not
+            // negative and 11 when it is.
+            numberPlanes[planesNeeded - 1].SetDigit(!bIsNegative ? 10 : 11);
         }
     }
 	

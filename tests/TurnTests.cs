@@ -212,6 +212,8 @@ public class TurnTests : GameTest
         hex.SetExtraTroops(1, true);
         Assert.Equal(5, hex.extraTroops);
         Assert.Contains("| digit 5 | digit plus | level", HexLine(0));
+        hex.SetExtraTroops(120, true);
+        Assert.Contains("| digit 5 | digit 2 | digit 1 | digit plus | level", HexLine(0));
         hex.SetExtraTroops(0, false);
         Assert.Contains("| digit 3 | digit 2 | level", HexLine(0));
         hex.SetTroopsAmount(1, false);
