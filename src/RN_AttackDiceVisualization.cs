@@ -70,6 +70,7 @@ public class RN_AttackDiceVisualization : MonoBehaviour {
 		fCounter=0f;
 		
 		bShowRandomValues = true;
+		bIsMessageBoxShown = false;
 		
 		fTargetStartY = 0f;
 		// The panel starts 180 scaled units below its rest position and eases up to offset 0.
@@ -260,8 +261,7 @@ public class RN_AttackDiceVisualization : MonoBehaviour {
 			fCounter+=Time.deltaTime;
 			
 			if(fCounter>=fRandomizationTime){
-				// The message box opens once per battle, but bIsMessageBoxShown is never reset
-				// here.
+				// The message box opens once per battle; Enable resets bIsMessageBoxShown.
 				if(!bIsMessageBoxShown){
 					ShowMessageBox();
 				}

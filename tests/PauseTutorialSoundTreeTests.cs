@@ -222,10 +222,27 @@ public class TutorialTests : PauseTutorialSoundTreeTest
         Engine.Step();
         Assert.False(Gm.bIsTutorialOn);
         Assert.DoesNotContain(Engine.LastGUI, c => c.content.StartsWith("texBalloon") || c.content == "texBox");
+
+        // A battle while the tutorial is off, then the tutorial on again: the next battle shows its box.
+        ReinforceAndEndPhase(OwnHex());
+        Engine.Run(0.2f);
+        RN_HexUnit a = OwnWithNeighbours();
+        RN_HexUnit[] n = Neighbours(a);
+        Own(n[0].id, 1, 900);
+        Own(n[1].id, 1, 900);
+        ClickHex(a.id);
+        ClickHex(n[0].id);
+        Click("gsAttackEng");
+        Engine.Run(5);
         Click("guiStylePause");
         ClickSwitch("TUTORIAL");
         Click("RESUME");
         Engine.Step();
         Assert.True(Shows(Mb.mbCurrent.textEng));
+        ClickHex(a.id);
+        ClickHex(n[1].id);
+        Click("gsAttackEng");
+        Engine.Run(1.6f);
+        Assert.True(Open(Mb.mbAttack1));
     }
 }
