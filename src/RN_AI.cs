@@ -123,11 +123,11 @@ public class RN_AI : MonoBehaviour {
 
 		
 		// Worked number: an owned hex scoring 26 with 20 troops loses (int)(0.2*20) = 4, giving
-		// 22. The result is clamped so it never goes negative.
+		// 22. The result is clamped to at least 1, as 0 marks a hex with no foreign neighbour.
 		if(bIsThisHexAlreadyOurs){
 			// decrease the score if we already have this hex
 			score -= (int)(SCORE_COFACTOR_CURRENT_TROOP_FACTOR * h.GetTroopsAmount());
-			score = Mathf.Max(0, score);
+			score = Mathf.Max(1, score);
 		}
 		
 		return score;
