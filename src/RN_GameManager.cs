@@ -775,9 +775,9 @@ public class RN_GameManager : MonoBehaviour
         middle /= 2.0f;
         middle.z -= 5;
 
-        explosionPrefab.audio.enabled = soundManager.bEnabled;
+        explosionPrefab.audio.enabled = soundManager.bEnabled && bPlaySound;
         Instantiate(explosionPrefab, middle, transform.rotation);
-        if (soundManager.bEnabled)
+        if (soundManager.bEnabled && bPlaySound)
         {
             soundManager.PlayRandomExplosion(explosionPrefab.gameObject);
         }
@@ -1108,7 +1108,6 @@ public class RN_GameManager : MonoBehaviour
             UpdateRobotAnimations();
 
         }
-        UpdateRobotAnimations();
         UpdateAttackEvents();
     }
 
@@ -1116,10 +1115,10 @@ public class RN_GameManager : MonoBehaviour
     {
         int i;
         RN_Faction[] _factionList = new RN_Faction[RN_GameManager.MAX_FACTIONS];
-        for (i = 0; i < factionsAmount; i++)
+        for (i = 0; i < RN_GameManager.MAX_FACTIONS; i++)
         {
             _factionList[i] = gameObject.AddComponent("RN_Faction") as RN_Faction;
-            if (i < 8)
+            if (i < factionsAmount)
             {
                 _factionList[i].iColorID = i;
                 _factionList[i].id = i;
