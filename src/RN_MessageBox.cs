@@ -54,9 +54,10 @@ public class RN_MessageBox : MonoBehaviour
 		if (!bIsVisible)
 			return;
 		
-		// Counted only while visible, so the minimum stay time starts when the box is first drawn
-		// after opening.
-		fTimeSinceBeganShowing += Time.deltaTime;
+		// Counted only while visible, once a frame on its repaint, so the minimum stay time starts
+		// when the box is first drawn after opening.
+		if (Event.current.type == EventType.Repaint)
+			fTimeSinceBeganShowing += Time.deltaTime;
 		
 		/* Gray-out background if bIsBackgroundDarkened is true */
 		if (bIsBackgroundDarkened && !hud.gm.bIsGamePaused)
@@ -109,6 +110,7 @@ public class RN_MessageBox : MonoBehaviour
 		
 		bIsVisible = true;
 		bIsDisplayedYet = true;
+		fTimeSinceBeganShowing = 0f;
 		return true;
 	}
 	public void Close()
@@ -138,8 +140,7 @@ public class RN_MessageBox : MonoBehaviour
 		bIsBackgroundDarkened = _bIsBackgroundDarkened;
 		rectBackgroundFor1024x768 = _rectBackgroundFor1024x768;
 		// The text area starts as a copy of the background and is then inset by one twentieth of
-		// its size; for a 540x350 balloon that is 27 to the right, 40.5 narrower, and hud.Y(17.5)
-		// lower.
+		// its size; for a 540x350 balloon that is 27 to the right, 40.5 narrower, and 17.5 lower.
 		rectTextFor1024x768 = rectBackgroundFor1024x768;
 		
 		float fExtraPaddingX = rectBackgroundFor1024x768.width / 20, fExtraPaddingY = rectBackgroundFor1024x768.height / 20;
@@ -147,9 +148,7 @@ public class RN_MessageBox : MonoBehaviour
 		rectTextFor1024x768.x += fExtraPaddingX;
 		rectTextFor1024x768.width -= fExtraPaddingX * 1.5f;
 		
-		// Unlike x and width, the y offset is passed through hud.Y before being stored in the
-		// 1024x768 rect, and ScaledRect scales it again.
-		rectTextFor1024x768.y += hud.Y(fExtraPaddingY);
+		rectTextFor1024x768.y += fExtraPaddingY;
 		
 		gs = new GUIStyle();
 		

@@ -45,11 +45,16 @@ namespace UnityEngine
         public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle { name = "horizontalsliderthumb" };
     }
 
+    public enum EventType { Repaint }
+
+    // One OnGUI pass a frame, which handles the input and draws: a repaint.
     public class Event
     {
         public static Event current { get; } = new Event();
 
         public int button { get; set; }
+
+        public EventType type { get; } = EventType.Repaint;
     }
 
     // One GUI call of the last OnGUI pass (host API).
