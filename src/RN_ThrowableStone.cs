@@ -90,9 +90,10 @@ public class RN_ThrowableStone : MonoBehaviour
 
     private void DestroyIfTargetIsNear()
     {
-        // A squared distance under 3 means within about 1.73 units. This check also runs before
-        // the throw, while the stone follows the bone.
-        if ((transform.position - vTargetPos).sqrMagnitude < 3)
+        // A squared distance under 3 means within about 1.73 units, and a stone that has hit
+        // bounces no more. This check also runs before the throw, while the stone follows the
+        // bone.
+        if (!bIsHitSoundPlayed && (transform.position - vTargetPos).sqrMagnitude < 3)
         {
             HitAndFall();
         }
