@@ -267,9 +267,8 @@ public class RN_Menu : RN_UiBase
 	private void PrepareFactionList_SP()
 	{
 		int i, j;
-		int num = RN_GameManager.MAX_FACTIONS;
-		factionsList = new RN_Faction[num];
-		for (i = 0; i < num && texIndexes[i] != -1; i++)
+		factionsList = new RN_Faction[RN_GameManager.MAX_FACTIONS];
+		for (i = 0; i < RN_GameManager.MAX_FACTIONS && texIndexes[i] != -1; i++)
 		{
 			factionsList[i] = gameObject.AddComponent("RN_Faction") as RN_Faction;
 			factionsList[i].bIsAi = true;
@@ -277,7 +276,7 @@ public class RN_Menu : RN_UiBase
 			factionsList[i].id = i;
 		}
 		j = i;
-		for (i = j; i < num; i++)
+		for (i = j; i < RN_GameManager.MAX_FACTIONS; i++)
 		{
 			factionsList[i] = gameObject.AddComponent("RN_Faction") as RN_Faction;
 			factionsList[i].id = -1;
@@ -288,9 +287,8 @@ public class RN_Menu : RN_UiBase
 	private void PrepareFactionList_PP()
 	{
 		int i, j;
-		int num = RN_GameManager.MAX_FACTIONS;
-		factionsList = new RN_Faction[num];
-		for (i = 0; i < num && texHmnIndexes[i] != -1; i++)
+		factionsList = new RN_Faction[RN_GameManager.MAX_FACTIONS];
+		for (i = 0; i < RN_GameManager.MAX_FACTIONS && texHmnIndexes[i] != -1; i++)
 		{
 			factionsList[i] = gameObject.AddComponent("RN_Faction") as RN_Faction;
 			factionsList[i].id = i;
@@ -298,7 +296,7 @@ public class RN_Menu : RN_UiBase
 			factionsList[i].bIsAi = false;
 		}
 		j = i;
-		for (i = j; i < num && texEnIndexes[i - j] != -1; i++)
+		for (i = j; i < RN_GameManager.MAX_FACTIONS && texEnIndexes[i - j] != -1; i++)
 		{
 			factionsList[i] = gameObject.AddComponent("RN_Faction") as RN_Faction;
 			factionsList[i].id = i;
@@ -306,7 +304,7 @@ public class RN_Menu : RN_UiBase
 			factionsList[i].bIsAi = true;
 		}
 		j = i;
-		for (i = j; i < num; i++)
+		for (i = j; i < RN_GameManager.MAX_FACTIONS; i++)
 		{
 			factionsList[i] = gameObject.AddComponent("RN_Faction") as RN_Faction;
 			factionsList[i].id = -1;
@@ -344,7 +342,7 @@ public class RN_Menu : RN_UiBase
 		int i;
 		for (i = k + 1; ; i++)
 		{
-			if (i > 7)
+			if (i >= RN_GameManager.MAX_FACTIONS)
 			{
 				i = 0;
 			}
@@ -365,7 +363,7 @@ public class RN_Menu : RN_UiBase
 		int i;
 		for (i = k + 1; ; i++)
 		{
-			if (i > 7)
+			if (i >= RN_GameManager.MAX_FACTIONS)
 			{
 				i = 0;
 			}
@@ -466,15 +464,15 @@ public class RN_Menu : RN_UiBase
             DrawVersionInfo();
 
 			// Draw logo
-			float width1 = X(369, true);
-			float height1 = Y(333);
+			float widthLogo = X(369, true);
+			float heightLogo = Y(333);
 			float sizeSquare = Screen.height;
 			Rect rect = new Rect(0f, 0f, sizeSquare, sizeSquare);
 			if ((float)Screen.width / (float)Screen.height < 1.4f)
 				rect.x -= X(120f, false);
             GUI.DrawTexture(rect, texRobotArtwork);
 
-			rect = new Rect((Screen.width - width1) / 2f, 0f, width1, height1);
+			rect = new Rect((Screen.width - widthLogo) / 2f, 0f, widthLogo, heightLogo);
 			GUI.DrawTexture(rect, texLogo);
 
 			// Single player button
@@ -550,14 +548,14 @@ public class RN_Menu : RN_UiBase
 			{
 				if (newEnemySP)
 				{
-					int index2 = NextFreeTexture(texIndexes[playerNumberSP - 1]);
-					if (index2 > -1)
+					int newIndex = NextFreeTexture(texIndexes[playerNumberSP - 1]);
+					if (newIndex > -1)
 					{
-						myButtonTextures[playerNumberSP - 1] = buttonTextures[index2];
+						myButtonTextures[playerNumberSP - 1] = buttonTextures[newIndex];
 						if (texIndexes[playerNumberSP - 1] > -1)
 							colorTaken[texIndexes[playerNumberSP - 1]] = false;
-						texIndexes[playerNumberSP - 1] = index2;
-						colorTaken[index2] = true;
+						texIndexes[playerNumberSP - 1] = newIndex;
+						colorTaken[newIndex] = true;
 						newEnemySP = false;
 					}
 				}
@@ -589,7 +587,7 @@ public class RN_Menu : RN_UiBase
 			bool isMinusButtonNecessary = playerNumberSP > 2;
 			Rect plusSP = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (playerNumberSP - 1), Y(545f), X(80f, css: true), Y(80f));
 			bool isPlusButtonExists = false;
-			if (playerNumberSP < 8)
+			if (playerNumberSP < RN_GameManager.MAX_FACTIONS)
 			{
 				isPlusButtonExists = true;
 
@@ -615,16 +613,16 @@ public class RN_Menu : RN_UiBase
 			}
 
 			float width = X(354f, true);
-			Rect rect7 = new Rect(Screen.width - width - X(10f, false), Y(650f), width, Y(110f));
+			Rect rectBottomButton = new Rect(Screen.width - width - X(10f, false), Y(650f), width, Y(110f));
 			guiStyleButton.fontSize = (int)Y(40f);
-			if (Button(guiStyleButton, rect7, dzgPlay))
+			if (Button(guiStyleButton, rectBottomButton, dzgPlay))
 			{
 				bIsLoadingScreenOn = true;
 				Invoke("StartSPGame", 0.1f);
 			}
 
-			rect7 = new Rect(X(30f, true), Y(650f), width, Y(110f));
-			if (Button(guiStyleButton, rect7, dzgBack) || PhoneBackButtonPressed())
+			rectBottomButton = new Rect(X(30f, true), Y(650f), width, Y(110f));
+			if (Button(guiStyleButton, rectBottomButton, dzgBack) || PhoneBackButtonPressed())
 			{
 				bShowPopupSP = false;
 				bShowFirstGUI = true;
@@ -684,12 +682,12 @@ public class RN_Menu : RN_UiBase
 				}
 			}
 
-			bool flag2 = humanNumber > 1;
+			bool isMinusButtonNecessary = humanNumber > 1;
 			Rect rectHum = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * humanNumber, Y(420f), X(80f, css: true), Y(80f));
-			bool flag = false;
-			if (playerNumberPP < 8)
+			bool isPlusButtonExists = false;
+			if (playerNumberPP < RN_GameManager.MAX_FACTIONS)
 			{
-				flag = true;
+				isPlusButtonExists = true;
 				if (GUI.Button(rectHum, string.Empty, guiStylePlus))
 				{
 					newHuman = true;
@@ -697,12 +695,12 @@ public class RN_Menu : RN_UiBase
 					humanNumber++;
 				}
 			}
-			Rect rect2 = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (humanNumber + 1), Y(420f), X(80f, css: true), Y(80f));
-			if (!flag)
+			Rect rectHumMinus = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (humanNumber + 1), Y(420f), X(80f, css: true), Y(80f));
+			if (!isPlusButtonExists)
 			{
-				rect2.x -= X(80f, css: true);
+				rectHumMinus.x -= X(80f, css: true);
 			}
-			if (flag2 && GUI.Button(rect2, string.Empty, guiStyleMinus))
+			if (isMinusButtonNecessary && GUI.Button(rectHumMinus, string.Empty, guiStyleMinus))
 			{
 				colorTakenPP[texHmnIndexes[humanNumber - 1]] = false;
 				texHmnIndexes[humanNumber - 1] = -1;
@@ -711,20 +709,20 @@ public class RN_Menu : RN_UiBase
 				humanNumber--;
 			}
 
-			int i2 = playerNumberPP - humanNumber;
+			int enemyNumber = playerNumberPP - humanNumber;
 			int j, k, indexF;
-			for (j = 0; j < i2; j++)
+			for (j = 0; j < enemyNumber; j++)
 			{
 				if (newEnemyPP)
 				{
-					k = NextFreeTexturePP(texEnIndexes[i2 - 1]);
+					k = NextFreeTexturePP(texEnIndexes[enemyNumber - 1]);
 					print("newenemy:" + k);
 					if (k > -1)
 					{
-						myEnButtonTextures[i2 - 1] = buttonTextures[k];
-						if (texEnIndexes[i2 - 1] > -1)
-							colorTakenPP[texEnIndexes[i2 - 1]] = false;
-						texEnIndexes[i2 - 1] = k;
+						myEnButtonTextures[enemyNumber - 1] = buttonTextures[k];
+						if (texEnIndexes[enemyNumber - 1] > -1)
+							colorTakenPP[texEnIndexes[enemyNumber - 1]] = false;
+						texEnIndexes[enemyNumber - 1] = k;
 						colorTakenPP[k] = true;
 						newEnemyPP = false;
 					}
@@ -746,60 +744,60 @@ public class RN_Menu : RN_UiBase
 					}
 					else if (Event.current.button == 1)
 					{
-						colorTakenPP[texEnIndexes[i2 - 1]] = false;
-						texEnIndexes[i2 - 1] = -1;
-						myEnButtonTextures[i2 - 1] = emptyTexture;
+						colorTakenPP[texEnIndexes[enemyNumber - 1]] = false;
+						texEnIndexes[enemyNumber - 1] = -1;
+						myEnButtonTextures[enemyNumber - 1] = emptyTexture;
 						playerNumberPP--;
 					}
 				}
 
-				i2 = playerNumberPP - humanNumber;
+				enemyNumber = playerNumberPP - humanNumber;
 			}
 
-			flag2 = i2 > 0;
-			flag = false;
-			Rect rect3 = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * i2, Y(545f), X(80f, css: true), Y(80f));
-			if (playerNumberPP < 8)
+			isMinusButtonNecessary = enemyNumber > 0;
+			isPlusButtonExists = false;
+			Rect rectEnPlus = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * enemyNumber, Y(545f), X(80f, css: true), Y(80f));
+			if (playerNumberPP < RN_GameManager.MAX_FACTIONS)
 			{
-				flag = true;
-				if (GUI.Button(rect3, string.Empty, guiStylePlus))
+				isPlusButtonExists = true;
+				if (GUI.Button(rectEnPlus, string.Empty, guiStylePlus))
 				{
 					newEnemyPP = true;
 					playerNumberPP++;
 				}
 			}
-			Rect rect4 = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (i2 + 1), Y(545f), X(80f, css: true), Y(80f));
-			if (!flag)
+			Rect rectEnMinus = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (enemyNumber + 1), Y(545f), X(80f, css: true), Y(80f));
+			if (!isPlusButtonExists)
 			{
-				rect4.x -= X(80f, css: true);
+				rectEnMinus.x -= X(80f, css: true);
 			}
-			if (flag2 && GUI.Button(rect4, string.Empty, guiStyleMinus))
+			if (isMinusButtonNecessary && GUI.Button(rectEnMinus, string.Empty, guiStyleMinus))
 			{
-				colorTakenPP[texEnIndexes[i2 - 1]] = false;
-				texEnIndexes[i2 - 1] = -1;
-				myEnButtonTextures[i2 - 1] = emptyTexture;
+				colorTakenPP[texEnIndexes[enemyNumber - 1]] = false;
+				texEnIndexes[enemyNumber - 1] = -1;
+				myEnButtonTextures[enemyNumber - 1] = emptyTexture;
 				playerNumberPP--;
 			}
 
-			bool flag3 = playerNumberPP > 1;
-			if (!flag3)
+			bool isPlayButtonActive = playerNumberPP > 1;
+			if (!isPlayButtonActive)
 			{
 				GUI.color = new Color(1f, 1f, 1f, 0.5f);
 			}
 			float width = X(354f, true);
 			guiStyleButton.fontSize = (int)Y(40f);
-			Rect rect7 = new Rect(Screen.width - width - X(10f, false), Y(650f), width, Y(110f));
-			if (Button(guiStyleButton, rect7, dzgPlay))
+			Rect rectBottomButton = new Rect(Screen.width - width - X(10f, false), Y(650f), width, Y(110f));
+			if (Button(guiStyleButton, rectBottomButton, dzgPlay))
 			{
-				if (flag3)
+				if (isPlayButtonActive)
 				{
 					bIsLoadingScreenOn = true;
 					Invoke("StartPPGame", 0.1f);
 				}
 			}
 			GUI.color = Color.white;
-			rect7 = new Rect(X(30f, true), Y(650f), X(277f, css: true), Y(110f));
-			if (Button(guiStyleButton, rect7, dzgBack) || PhoneBackButtonPressed())
+			rectBottomButton = new Rect(X(30f, true), Y(650f), X(277f, css: true), Y(110f));
+			if (Button(guiStyleButton, rectBottomButton, dzgBack) || PhoneBackButtonPressed())
 			{
 				bShowPopupPP = false;
 				bShowFirstGUI = true;
