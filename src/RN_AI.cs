@@ -323,10 +323,10 @@ public class RN_AI : MonoBehaviour {
 	/// </summary>
 	private int DecideFortifyTroopsAmount(RN_HexUnit srcHex, RN_HexUnit dstHex){
 		if(srcHex.aiScore == 0){
-			return Mathf.Min(999 - dstHex.GetTroopsAmount(),srcHex.GetTroopsAmount()-1);
+			return Mathf.Min(RN_GameManager.MAX_TROOPS_PER_GRID - dstHex.GetTroopsAmount(),srcHex.GetTroopsAmount()-1);
 		}
 		
-		return Mathf.Min(999 - dstHex.GetTroopsAmount(),Random.Range(1, srcHex.GetTroopsAmount()-1));
+		return Mathf.Min(RN_GameManager.MAX_TROOPS_PER_GRID - dstHex.GetTroopsAmount(),Random.Range(1, srcHex.GetTroopsAmount()-1));
 	}
 	
 	/// <summary>
@@ -535,7 +535,7 @@ public class RN_AI : MonoBehaviour {
 				// which returns 1. A hex near 999 can receive 0, which leaves the remaining amount
 				// unchanged.
 				tmpExtraTroop=Random.Range(1, tmpExtraTroopsAmount);
-				tmpExtraTroop = Mathf.Min(tmpExtraTroop, 999 - tmpHexUnit.GetTroopsAmount());
+				tmpExtraTroop = Mathf.Min(tmpExtraTroop, RN_GameManager.MAX_TROOPS_PER_GRID - tmpHexUnit.GetTroopsAmount());
 				
 				reinforcementDecisions[index, 0] = tmpHexIndex;
 				reinforcementDecisions[index, 1] = tmpExtraTroop;
@@ -743,7 +743,7 @@ public class RN_AI : MonoBehaviour {
 		
 		// The command waits while an attack event is still playing, even after the delay has run
 		// out.
-		if(bIsLocked && fWaitCounter >= fWaitingTime && gm.attackEventPhase == 0){
+		if(bIsLocked && fWaitCounter >= fWaitingTime && gm.attackEventPhase == RN_GameManager.ATTACK_EVENT_PHASE_NONE){
 			bIsLocked=false;
 			
 			ExecuteCommand(iCommandToExecute);

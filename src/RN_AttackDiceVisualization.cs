@@ -60,7 +60,7 @@ public class RN_AttackDiceVisualization : MonoBehaviour {
 	private void ShowMessageBox(){
 		bIsMessageBoxShown = true;
 		
-		hud.OpenMessageBox(10, true);
+		hud.OpenMessageBox(RN_MessageBoxManager.MESSAGEBOX_ATTACK1, true);
 	}
 	
 	public void Enable(Color _colorAttacker, Color _colorDefender){ 

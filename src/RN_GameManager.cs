@@ -228,7 +228,7 @@ public class RN_GameManager : MonoBehaviour
     public void Pause()
     {
         bIsGamePaused = true;
-        hud.CloseMessageBox(11);
+        hud.CloseMessageBox(RN_MessageBoxManager.MESSAGEBOX_PAUSE);
     }
 
     public void Resume()
@@ -563,7 +563,7 @@ public class RN_GameManager : MonoBehaviour
             while (currentInfluence < desiredAmount)
             {
                 k = Random.Range(0, minLand);
-                if (levelHolder[k] < 3)
+                if (levelHolder[k] < MAX_GRID_LEVEL)
                 {
                     currentInfluence -= AverageTroopsForThisGridLevel(levelHolder[k]);
                     levelHolder[k]++;
@@ -628,7 +628,7 @@ public class RN_GameManager : MonoBehaviour
     public void SetPhase(int newPhase)
     {
         // The sound plays only when leaving the reinforce phase, not when re-entering it.
-        if (currentPhase == PHASE_REINFORCE && newPhase != PHASE_REINFORCE) soundManager.PlaySound(1);
+        if (currentPhase == PHASE_REINFORCE && newPhase != PHASE_REINFORCE) soundManager.PlaySound(RN_SoundManager.DING);
         currentPhase = newPhase;
 
         #region UPDATE TROOPS AMOUNT FOR ROBOT BUBBLE SLIDE
@@ -659,7 +659,7 @@ public class RN_GameManager : MonoBehaviour
         {
             if (!IsAiPlayingNow())
             {
-                soundManager.PlaySound(2);
+                soundManager.PlaySound(RN_SoundManager.ROBOTIC_DING);
             }
             CreateReinforcementTroops();
             ResetExtraTroopsAtHexUnits();
@@ -723,7 +723,7 @@ public class RN_GameManager : MonoBehaviour
         co_defenderHexId = defenderHexId;
         co_attackerDiceAmount = attackerDiceAmount;
 
-        hud.CloseMessageBox(7);
+        hud.CloseMessageBox(RN_MessageBoxManager.MESSAGEBOX_ATTACK0);
 
         RN_HexUnit srcHex = GetHexUnitArray()[attackerHexId];
         RN_HexUnit dstHex = GetHexUnitArray()[defenderHexId];
@@ -852,7 +852,7 @@ public class RN_GameManager : MonoBehaviour
             {
                 if (!IsAiPlayingNow() || !IsInstantAiOn())
                 {
-                    soundManager.PlaySecondarySound(29);
+                    soundManager.PlaySecondarySound(RN_SoundManager.CAPTURED);
                 }
             }
 
@@ -961,7 +961,7 @@ public class RN_GameManager : MonoBehaviour
         int srcTroopAmount = src.GetTroopsAmount();
         hud.UpdateSliderForAttackAndFortify(srcTroopAmount, dst.GetTroopsAmount());
 
-        soundManager.PlaySecondarySound(31);
+        soundManager.PlaySecondarySound(RN_SoundManager.TANK_PALETTE);
 
         // Once one troop is left the hex can't send more troops, so the selection is cleared.
         if (srcTroopAmount <= 1)

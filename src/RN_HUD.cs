@@ -284,7 +284,7 @@ public class RN_HUD : MonoBehaviour
                 {
                     if (gm.IsAiPlayingNow() == false)
                     {
-                        gm.hud.OpenMessageBox(6, true);
+                        gm.hud.OpenMessageBox(RN_MessageBoxManager.MESSAGEBOX_ADVANCE0, true);
                         bIsAdvanceMbShown = true;
                     }
                 }
@@ -507,7 +507,7 @@ public class RN_HUD : MonoBehaviour
         // a box that is new.
         if (vSliderValueClosestInt == sliderMax)
         {
-            gm.hud.OpenMessageBox(4, true);
+            gm.hud.OpenMessageBox(RN_MessageBoxManager.MESSAGEBOX_REINFORCE3, true);
         }
 
         gsTmp.fontSize = (int)Y(30);
@@ -556,7 +556,7 @@ public class RN_HUD : MonoBehaviour
 
         // The 999 cap is applied here and in the attack/fortify range. If currentTroopsAmount is
         // above 999, sliderMax becomes negative.
-        sliderMax = Mathf.Min(allowedExtraTroops, 999 -
+        sliderMax = Mathf.Min(allowedExtraTroops, RN_GameManager.MAX_TROOPS_PER_GRID -
             currentTroopsAmount);
 
         sliderMin = 0;
@@ -576,7 +576,7 @@ public class RN_HUD : MonoBehaviour
             bWillDrawSlider = true;
             sliderMax = Mathf.Min(
                 srcTroopsAmount - 1,
-                999 - dstTroopsAmount);
+                RN_GameManager.MAX_TROOPS_PER_GRID - dstTroopsAmount);
             // If the destination is already at 999, sliderMax is 0. Min then follows it down to 0
             // so the range is never inverted.
             sliderMin = Mathf.Min(1, sliderMax);
@@ -627,7 +627,7 @@ public class RN_HUD : MonoBehaviour
                              false
                             );
 
-                        gm.hud.CloseMessageBox(7);
+                        gm.hud.CloseMessageBox(RN_MessageBoxManager.MESSAGEBOX_ATTACK0);
                     }
 
                     if (GUI.Button(rectRapidAttack, string.Empty,
@@ -637,7 +637,7 @@ public class RN_HUD : MonoBehaviour
                             gm.inputManager.hexUnitSrcId,
                             gm.inputManager.hexUnitDstId);
 
-                        gm.hud.CloseMessageBox(7);
+                        gm.hud.CloseMessageBox(RN_MessageBoxManager.MESSAGEBOX_ATTACK0);
                     }
                 }
 
@@ -654,7 +654,7 @@ public class RN_HUD : MonoBehaviour
                         gm.CalculateFortify(gm.inputManager.hexUnitSrcId,
                                         gm.inputManager.hexUnitDstId, vSliderValueClosestInt);
 
-                        gm.hud.CloseMessageBox(8);
+                        gm.hud.CloseMessageBox(RN_MessageBoxManager.MESSAGEBOX_FORTIFY0);
                     }
                 }
 
@@ -734,9 +734,9 @@ public class RN_HUD : MonoBehaviour
     {
         if (!gm.bIsGamePaused)
         {
-            if (gm.currentPhase == 0) //reinforce
+            if (gm.currentPhase == (int)RN_GameManager.PHASE.REINFORCEMENT) //reinforce
             {
-                gm.hud.CloseMessageBox(4);
+                gm.hud.CloseMessageBox(RN_MessageBoxManager.MESSAGEBOX_REINFORCE3);
                 gm.EndReinforcement();
                 gm.hud.ResetEventText();
             }

@@ -481,7 +481,7 @@ public class RN_Menu : RN_UiBase
             {
                 bShowPopupSP = true;
                 bShowFirstGUI = false;
-				gameManager.soundManager.PlaySound(1);
+				gameManager.soundManager.PlaySound(RN_SoundManager.DING);
             }
 
 			// Two player button
@@ -490,7 +490,7 @@ public class RN_Menu : RN_UiBase
             {
                 bShowPopupPP = true;
                 bShowFirstGUI = false;
-				gameManager.soundManager.PlaySound(1);
+				gameManager.soundManager.PlaySound(RN_SoundManager.DING);
             }
 
 			// Settings button
@@ -512,7 +512,7 @@ public class RN_Menu : RN_UiBase
 			Rect rectCreditsButton = new Rect(Screen.width - X(500f), Y(500f), X(175f, true), Y(270f));
 			if (GUI.Button(rectCreditsButton, string.Empty, guiStyleCreditsButton))
 			{
-				gameManager.soundManager.PlaySound(1);
+				gameManager.soundManager.PlaySound(RN_SoundManager.DING);
 				bShowCreditsA = true;
 				bShowFirstGUI = false;
 			}

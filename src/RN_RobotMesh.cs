@@ -276,7 +276,7 @@ public class RN_RobotMesh : MonoBehaviour {
                                 t.transform.rotation) as RN_ThrowableStone;
 
         stone.Init(this,t,hexUnit.id,vTarget);
-        PlaySound(UnityEngine.Random.Range(16,24));
+        PlaySound(UnityEngine.Random.Range(RN_SoundManager.ROBOT_1, RN_SoundManager.ROBOT_8 + 1));
     }
 
     void PlayGunAttackAnimation() {
@@ -286,7 +286,7 @@ public class RN_RobotMesh : MonoBehaviour {
         fTimeSincePrevState = 0;
         animation.Play("TripleAttackLoop");
         muzzleParticle.StartAutomaticFire();
-        PlaySound(5);
+        PlaySound(RN_SoundManager.AUTOMATIC_GUN);
     }
     
     void LaunchRocket() {
@@ -298,7 +298,7 @@ public class RN_RobotMesh : MonoBehaviour {
     }
 
     void PlayRocketLaunchingAnimation() {
-        PlaySound(15);
+        PlaySound(RN_SoundManager.ROCKET_ON_AIR);
         state = STATE_ROCKET_LAUNCHING;
         animation.Play("TripleRocketLaunchLoop");
         fRocketLaunchCounter=0f;
@@ -330,7 +330,7 @@ public class RN_RobotMesh : MonoBehaviour {
     void PlaySingleHeadShotAnimation() {
         state = STATE_SINGLE_HEADSHOT_A;
         animation.Play("SingleHeadShot_A");
-        PlaySound(4);
+        PlaySound(RN_SoundManager.PISTOL_COCK);
     }
 
     public void SetRimColor(Color rimColor) {
@@ -389,10 +389,10 @@ public class RN_RobotMesh : MonoBehaviour {
                     !animation.IsPlaying("Idle2")) {
                 
                 if (Chance(2)) {
-                    PlaySound(24);
+                    PlaySound(RN_SoundManager.ROBOT_IDLE_1);
                     animation.Play("Idle1");
                 } else {
-                    PlaySound(25);
+                    PlaySound(RN_SoundManager.ROBOT_IDLE_2);
                     animation.Play("Idle2");
                 }
             }
@@ -405,7 +405,7 @@ public class RN_RobotMesh : MonoBehaviour {
             if (animation.IsPlaying("ThrowRock_A")==false) {
                 state = STATE_THROW_STONE_B;
                 animation.Play("ThrowRock_B");
-                PlaySound(UnityEngine.Random.Range(16,24));
+                PlaySound(UnityEngine.Random.Range(RN_SoundManager.ROBOT_1, RN_SoundManager.ROBOT_8 + 1));
                 stone.BeThrown();
             }
         } else {
@@ -440,7 +440,7 @@ public class RN_RobotMesh : MonoBehaviour {
     void ShootSingleHeadShot() {
         muzzleParticle.SetPosition(hand.position);
         muzzleParticle.SetRotation(Quaternion.LookRotation(vTarget-transform.position));
-        PlaySound(3);
+        PlaySound(RN_SoundManager.ROBOTIC_EXPLOSION);
         muzzleParticle.ShootBigParticle();
     }
 

@@ -103,7 +103,7 @@ public class RN_Rocket : MonoBehaviour {
             return;
         }
 
-        int soundIndex = UnityEngine.Random.Range(9,15);
+        int soundIndex = UnityEngine.Random.Range(RN_SoundManager.EXPLOSION_1, RN_SoundManager.EXPLOSION_6 + 1);
         ownerRobotMesh.gm.soundManager.PlaySoundExternalAudioSource(soundIndex,gameObject);
     }
 
