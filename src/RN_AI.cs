@@ -568,7 +568,7 @@ public class RN_AI : MonoBehaviour {
 				if(tmpHexUnit.factionID == factionID){
 					// ok we have found our first hexagon
 					// let's put our reinforcements to there
-					reinforcementDecisions[0,0] = (int)index;
+					reinforcementDecisions[0,0] = index;
 					reinforcementDecisions[0,1] = reinfToSet;
 					
 					reinforcementDecisions[1,0] = -1;

@@ -203,7 +203,7 @@ public class RN_AttackDiceVisualization : MonoBehaviour {
 		
 		// The attacker dice are centred in their slots.
 		for(int i=0;i<ar.attackerDiceAmount;i++){
-			float xUnrated = fInnerSlotWidth * ( (float)i + 0.5f);
+			float xUnrated = fInnerSlotWidth * (i + 0.5f);
 			tmpDice.x =  mapAreaWidth + xUnrated - tmpDice.width/2;
 			
 			tmpDiceTexture = DecideDiceTexture(i, ATTACKER, out bDidDefenderWin);
@@ -214,7 +214,7 @@ public class RN_AttackDiceVisualization : MonoBehaviour {
 		tmpDice = new Rect(0,tmpDice.y + fSteelBackgroundHeight,hud.X(diceSize, true), hud.Y(diceSize));
 		
 		for(int i=0;i<ar.defenderDiceAmount;i++){
-			float xUnrated = fInnerSlotWidth * ( (float)i);
+			float xUnrated = fInnerSlotWidth * i;
 			float innerDistance = (fInnerSlotWidth - tmpDice.width*2.5f)/2 - hud.X(10, true);
 			
 						

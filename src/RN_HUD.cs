@@ -687,8 +687,7 @@ public class RN_HUD : MonoBehaviour
             texReinforcementLeftBack, ScaleMode.StretchToFill);
 
 
-        Color clr = whoseTurnColor;
-        GUI.color = clr;
+        GUI.color = whoseTurnColor;
         GUI.DrawTexture(new Rect(0, Y(638), X(240, true), Y(130)),
             texReinforcementLeftFront, ScaleMode.StretchToFill);
         GUI.color = Color.white;

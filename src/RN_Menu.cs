@@ -468,7 +468,7 @@ public class RN_Menu : RN_UiBase
 			float heightLogo = Y(333);
 			float sizeSquare = Screen.height;
 			Rect rect = new Rect(0f, 0f, sizeSquare, sizeSquare);
-			if ((float)Screen.width / (float)Screen.height < 1.4f)
+			if ((float)Screen.width / Screen.height < 1.4f)
 				rect.x -= X(120f, false);
             GUI.DrawTexture(rect, texRobotArtwork);
 

@@ -38,8 +38,7 @@ public class RN_ThrowableStone : MonoBehaviour
 
     private Vector3 RandomVector(float fMaxXY, float fMinZ, float fMaxZ)
     {
-        Vector3 rand = new Vector3(Random.Range(-fMaxXY, fMaxXY), Random.Range(-fMaxXY, fMaxXY), Random.Range(fMinZ, fMaxZ));
-        return rand;
+        return new Vector3(Random.Range(-fMaxXY, fMaxXY), Random.Range(-fMaxXY, fMaxXY), Random.Range(fMinZ, fMaxZ));
     }
 
     public void BeThrown()
@@ -80,11 +79,9 @@ public class RN_ThrowableStone : MonoBehaviour
 
     private void HitAndFall()
     {
-        Vector3 vCurrent;
-        vCurrent = vSpeed;
         // The bounce reverses x and y, keeps z and scales by 0.8. For example, (2, 1, 3) becomes
         // (-1.6, -0.8, 2.4).
-        vSpeed = new Vector3(-vCurrent.x, -vCurrent.y, vCurrent.z) * 0.8f;
+        vSpeed = new Vector3(-vSpeed.x, -vSpeed.y, vSpeed.z) * 0.8f;
         PlayHitSound();
     }
 

@@ -12,12 +12,7 @@ public class RN_UiBase : MonoBehaviour
 
     protected bool Button(GUIStyle gs, Rect rect, string str)
     {
-        bool bReturn = false;
-
-        bReturn = GUI.Button(rect, str, gs);
-
-
-        return bReturn;
+        return GUI.Button(rect, str, gs);
     }
 
     protected Rect ScreenBackgroundRect(bool bIsPretty = false)
