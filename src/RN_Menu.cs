@@ -154,7 +154,7 @@ public class RN_Menu : RN_UiBase
 		DrawPageTitle(dzgSupport);
 
 		// Back button
-		Rect rect = new Rect(X(30f, css: true), Y(650f), X(277f, css: true), Y(110f));
+		Rect rect = new Rect(X(30f, bKeepAspectRatio: true), Y(650f), X(277f, bKeepAspectRatio: true), Y(110f));
 		if (Button(guiStyleButton, rect, dzgBack) || PhoneBackButtonPressed())
 		{
 			bShowSupportPage = false;
@@ -415,7 +415,7 @@ public class RN_Menu : RN_UiBase
 		pauseMenu.DrawSettings(false);
 		DrawLanguageFlags();
 
-		Rect rect = new Rect(X(30f, css: true), Y(650f), X(277f, css: true), Y(110f));
+		Rect rect = new Rect(X(30f, bKeepAspectRatio: true), Y(650f), X(277f, bKeepAspectRatio: true), Y(110f));
 		if (Button(guiStyleButton, rect, dzgBack) || PhoneBackButtonPressed())
 		{
 			bShowSettingsScreen = false;
@@ -532,7 +532,7 @@ public class RN_Menu : RN_UiBase
 			DrawPageTitle(dzgSinglePlayer);
 			DrawSimpleOrDetailedMapPane();
 
-			if (GUI.Button(new Rect(X(factionButtonsStartX, false), Y(430f), X(80f, css: true), Y(80f)), myButtonTextures[0], guiStyleColorB))
+			if (GUI.Button(new Rect(X(factionButtonsStartX, false), Y(430f), X(80f, bKeepAspectRatio: true), Y(80f)), myButtonTextures[0], guiStyleColorB))
 			{
 				int newIndex = NextFreeTexture(texIndexes[0]);
 				if (newIndex > -1)
@@ -560,7 +560,7 @@ public class RN_Menu : RN_UiBase
 					}
 				}
 
-				if (GUI.Button(new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (i - 1), Y(550f), X(80f, css: true), Y(80f)), myButtonTextures[i], guiStyleColorB))
+				if (GUI.Button(new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * (i - 1), Y(550f), X(80f, bKeepAspectRatio: true), Y(80f)), myButtonTextures[i], guiStyleColorB))
 				{
 					if (Event.current.button == 0)
 					{
@@ -585,7 +585,7 @@ public class RN_Menu : RN_UiBase
 			}
 
 			bool isMinusButtonNecessary = playerNumberSP > 2;
-			Rect plusSP = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (playerNumberSP - 1), Y(545f), X(80f, css: true), Y(80f));
+			Rect plusSP = new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * (playerNumberSP - 1), Y(545f), X(80f, bKeepAspectRatio: true), Y(80f));
 			bool isPlusButtonExists = false;
 			if (playerNumberSP < RN_GameManager.MAX_FACTIONS)
 			{
@@ -598,7 +598,7 @@ public class RN_Menu : RN_UiBase
 					playerNumberSP++;
 				}
 			}
-			Rect minusSP = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * playerNumberSP, Y(545f), X(80f, css: true), Y(80f));
+			Rect minusSP = new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * playerNumberSP, Y(545f), X(80f, bKeepAspectRatio: true), Y(80f));
 			if (!isPlusButtonExists)
 				minusSP.x -= X(80, true);
 			if (isMinusButtonNecessary)
@@ -652,7 +652,7 @@ public class RN_Menu : RN_UiBase
 					}
 				}
 
-				Rect rectH = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * h, Y(430f), X(80f, css: true), Y(80f));
+				Rect rectH = new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * h, Y(430f), X(80f, bKeepAspectRatio: true), Y(80f));
 
 				if (GUI.Button(rectH, myHmnButtonTextures[h], guiStyleColorB))
 				{
@@ -683,7 +683,7 @@ public class RN_Menu : RN_UiBase
 			}
 
 			bool isMinusButtonNecessary = humanNumber > 1;
-			Rect rectHum = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * humanNumber, Y(420f), X(80f, css: true), Y(80f));
+			Rect rectHum = new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * humanNumber, Y(420f), X(80f, bKeepAspectRatio: true), Y(80f));
 			bool isPlusButtonExists = false;
 			if (playerNumberPP < RN_GameManager.MAX_FACTIONS)
 			{
@@ -695,10 +695,10 @@ public class RN_Menu : RN_UiBase
 					humanNumber++;
 				}
 			}
-			Rect rectHumMinus = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (humanNumber + 1), Y(420f), X(80f, css: true), Y(80f));
+			Rect rectHumMinus = new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * (humanNumber + 1), Y(420f), X(80f, bKeepAspectRatio: true), Y(80f));
 			if (!isPlusButtonExists)
 			{
-				rectHumMinus.x -= X(80f, css: true);
+				rectHumMinus.x -= X(80f, bKeepAspectRatio: true);
 			}
 			if (isMinusButtonNecessary && GUI.Button(rectHumMinus, string.Empty, guiStyleMinus))
 			{
@@ -728,7 +728,7 @@ public class RN_Menu : RN_UiBase
 					}
 				}
 
-				if (GUI.Button(new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * j, Y(550f), X(80f, css: true), Y(80f)), myEnButtonTextures[j], guiStyleColorB))
+				if (GUI.Button(new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * j, Y(550f), X(80f, bKeepAspectRatio: true), Y(80f)), myEnButtonTextures[j], guiStyleColorB))
 				{
 					if (Event.current.button == 0)
 					{
@@ -756,7 +756,7 @@ public class RN_Menu : RN_UiBase
 
 			isMinusButtonNecessary = enemyNumber > 0;
 			isPlusButtonExists = false;
-			Rect rectEnPlus = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * enemyNumber, Y(545f), X(80f, css: true), Y(80f));
+			Rect rectEnPlus = new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * enemyNumber, Y(545f), X(80f, bKeepAspectRatio: true), Y(80f));
 			if (playerNumberPP < RN_GameManager.MAX_FACTIONS)
 			{
 				isPlusButtonExists = true;
@@ -766,10 +766,10 @@ public class RN_Menu : RN_UiBase
 					playerNumberPP++;
 				}
 			}
-			Rect rectEnMinus = new Rect(X(factionButtonsStartX, false) + X(80f, css: true) * (enemyNumber + 1), Y(545f), X(80f, css: true), Y(80f));
+			Rect rectEnMinus = new Rect(X(factionButtonsStartX, false) + X(80f, bKeepAspectRatio: true) * (enemyNumber + 1), Y(545f), X(80f, bKeepAspectRatio: true), Y(80f));
 			if (!isPlusButtonExists)
 			{
-				rectEnMinus.x -= X(80f, css: true);
+				rectEnMinus.x -= X(80f, bKeepAspectRatio: true);
 			}
 			if (isMinusButtonNecessary && GUI.Button(rectEnMinus, string.Empty, guiStyleMinus))
 			{
@@ -796,7 +796,7 @@ public class RN_Menu : RN_UiBase
 				}
 			}
 			GUI.color = Color.white;
-			rectBottomButton = new Rect(X(30f, true), Y(650f), X(277f, css: true), Y(110f));
+			rectBottomButton = new Rect(X(30f, true), Y(650f), X(277f, bKeepAspectRatio: true), Y(110f));
 			if (Button(guiStyleButton, rectBottomButton, dzgBack) || PhoneBackButtonPressed())
 			{
 				bShowPopupPP = false;

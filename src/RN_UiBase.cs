@@ -51,7 +51,7 @@ public class RN_UiBase : MonoBehaviour
     {
         return y_for_defaultHeight * Screen.height / DEFAULT_HEIGHT;
     }
-    public float X(float x, bool css = false) { return ScaleWidth(x, css); }
+    public float X(float x, bool bKeepAspectRatio = false) { return ScaleWidth(x, bKeepAspectRatio); }
     public float Y(float y) { return ScaleHeight(y); }
 	// Use this for initialization
 	void Start () 
