@@ -161,7 +161,7 @@ public class RN_AI : MonoBehaviour {
 	/// </summary>
 	private void CalculateReinforceNeedScores(out int average, out int max){
 		int i,j;
-		RN_HexUnit tmpHex, tmpHex2;
+		RN_HexUnit tmpHex, tmpAdjacentHex;
 		
 		int validHexAmount=0;
 		
@@ -182,12 +182,12 @@ public class RN_AI : MonoBehaviour {
 			
 				for(j=0;j<6;j++){
 					if(tmpHex.adjacentHexUnitIDs[j]!=-1){
-						tmpHex2=GetHexUnit(tmpHex.adjacentHexUnitIDs[j]);	
+						tmpAdjacentHex=GetHexUnit(tmpHex.adjacentHexUnitIDs[j]);	
 						
-						if(tmpHex2.factionID==factionID){
-							tmpFriendlyTroops += tmpHex2.troops;
+						if(tmpAdjacentHex.factionID==factionID){
+							tmpFriendlyTroops += tmpAdjacentHex.troops;
 						}else{
-							tmpEnemyTroops += tmpHex2.troops;
+							tmpEnemyTroops += tmpAdjacentHex.troops;
 						}
 					}
 				}
@@ -468,27 +468,27 @@ public class RN_AI : MonoBehaviour {
 			return;
 		}
 		
-		RN_HexUnit hex1, hex2;
+		RN_HexUnit srcHex, neighbourHex;
 		
 		while(true){
-			int R;
+			int randomHexID;
 			
-			R = Random.Range(0, landsAmount);
-			hex1 = GetHexUnit(R);
-			if(hex1.factionID == factionID){
+			randomHexID = Random.Range(0, landsAmount);
+			srcHex = GetHexUnit(randomHexID);
+			if(srcHex.factionID == factionID){
 				// source hex must have more than 1 troop
 				
-				if(!hex1.HasMoreThanOneTroop()){
-					print("" + hex1 + " has only one troop."); 
+				if(!srcHex.HasMoreThanOneTroop()){
+					print("" + srcHex + " has only one troop."); 
 					continue;
 				}
 				
 				for(int i=0;i<6;i++){
-					int hexNeighborId = hex1.adjacentHexUnitIDs[i];
+					int hexNeighborId = srcHex.adjacentHexUnitIDs[i];
 					if(hexNeighborId == -1){ continue; }
 					
-					hex2 = GetHexUnit(hexNeighborId);
-					if(hex2.factionID != factionID){
+					neighbourHex = GetHexUnit(hexNeighborId);
+					if(neighbourHex.factionID != factionID){
 						// do an attack!
 						return;
 					}else{

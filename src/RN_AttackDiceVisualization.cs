@@ -149,39 +149,39 @@ public class RN_AttackDiceVisualization : MonoBehaviour {
 	public void Draw(){
 		fSteelBackgroundHeight = hud.Y(90);
 		float tmpScreenStart = Screen.height - fSteelBackgroundHeight*2;
-		float tmpDefenderBackgroundPos;
+		float tmpPanelTopPos;
 	
 		Rect tmpBackgroundRect = new Rect(0, tmpScreenStart + fCurrentStartY, Screen.width, fSteelBackgroundHeight);
-		tmpDefenderBackgroundPos = tmpBackgroundRect.y;
+		tmpPanelTopPos = tmpBackgroundRect.y;
 		
 		GUI.color = colorAttacker;
 		GUI.DrawTexture(tmpBackgroundRect,texBackground, ScaleMode.ScaleAndCrop);
 		
 		GUI.color = Color.white;
-		Rect tmpBackgroundRect2 = tmpBackgroundRect;
-			tmpBackgroundRect2.width = hud.X(1024, true);
-			GUI.DrawTexture(tmpBackgroundRect2, texAttackerBackground);
+		Rect tmpOverlayRect = tmpBackgroundRect;
+			tmpOverlayRect.width = hud.X(1024, true);
+			GUI.DrawTexture(tmpOverlayRect, texAttackerBackground);
 		
 		tmpBackgroundRect.y += fSteelBackgroundHeight;
-		tmpBackgroundRect2.y += fSteelBackgroundHeight;
+		tmpOverlayRect.y += fSteelBackgroundHeight;
 		
 		GUI.color = colorDefender;
 		GUI.DrawTexture(tmpBackgroundRect,texBackground, ScaleMode.ScaleAndCrop);
 		
 		GUI.color = Color.white;
-		GUI.DrawTexture(tmpBackgroundRect2, texDefenderBackground);
+		GUI.DrawTexture(tmpOverlayRect, texDefenderBackground);
 		
 		
-		Rect tmpScrewLeft = new Rect(0 , 0, 0, 0);
-			tmpScrewLeft.y = tmpScreenStart + fCurrentStartY;
-			tmpScrewLeft.height = fSteelBackgroundHeight*2f;
-			tmpScrewLeft.width = tmpScrewLeft.height/4f;
+		Rect tmpScrewRect = new Rect(0 , 0, 0, 0);
+			tmpScrewRect.y = tmpScreenStart + fCurrentStartY;
+			tmpScrewRect.height = fSteelBackgroundHeight*2f;
+			tmpScrewRect.width = tmpScrewRect.height/4f;
 			
 		GUI.color = Color.white;
-		GUI.DrawTexture(tmpScrewLeft, texScrews);
+		GUI.DrawTexture(tmpScrewRect, texScrews);
 		
-		tmpScrewLeft.x = Screen.width - tmpScrewLeft.width;
-		GUI.DrawTexture(tmpScrewLeft, texScrews);
+		tmpScrewRect.x = Screen.width - tmpScrewRect.width;
+		GUI.DrawTexture(tmpScrewRect, texScrews);
 		
 		float diceSize = 80;
 		
@@ -192,7 +192,7 @@ public class RN_AttackDiceVisualization : MonoBehaviour {
 		float fInnerSlotWidth = (Screen.width - mapAreaWidth) / 3 - hud.X(10, true);
 		
 		
-		Rect tmpDarkerBackground = new Rect(mapAreaWidth + fInnerSlotWidth, tmpDefenderBackgroundPos, fInnerSlotWidth, fSteelBackgroundHeight*2);
+		Rect tmpDarkerBackground = new Rect(mapAreaWidth + fInnerSlotWidth, tmpPanelTopPos, fInnerSlotWidth, fSteelBackgroundHeight*2);
 		GUI.DrawTexture(tmpDarkerBackground, texDarkerBackground);
 		
 		// draw the left dice (attacker's dice)

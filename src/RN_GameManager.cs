@@ -109,18 +109,18 @@ public class RN_GameManager : MonoBehaviour
     }
     private void SetInitialLevel()
     {
-        int nSavedInt = PlayerPrefs.GetInt("Level", -1);
+        int savedLevel = PlayerPrefs.GetInt("Level", -1);
         // -1 means no saved level yet. The first launch picks the phone map on WP8 and iPhone.
-        if (nSavedInt == -1)   // İlk defa girilmişse garanti çalışır.
+        if (savedLevel == -1)   // İlk defa girilmişse garanti çalışır.
         {
-            nSavedInt = NORMAL_LEVEL;
+            savedLevel = NORMAL_LEVEL;
             if (Application.platform == RuntimePlatform.WP8Player || Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                nSavedInt = PHONE_LEVEL;
+                savedLevel = PHONE_LEVEL;
             }
 
         }
-        SetCurrentLevel(nSavedInt);
+        SetCurrentLevel(savedLevel);
     }
 
     public int GetCurrentLevel()
@@ -343,13 +343,13 @@ public class RN_GameManager : MonoBehaviour
         hud.Reset(bIsTutorialOn);
         gameEndManager.Init(this);
     }
-    public RN_Faction GetFaction(int _k)
+    public RN_Faction GetFaction(int _factionID)
     {
-        return factionsList[_k];
+        return factionsList[_factionID];
     }
-    public void SetLandsAmount(int k)
+    public void SetLandsAmount(int _landsAmount)
     {
-        landsAmount = k;
+        landsAmount = _landsAmount;
     }
 
     private float ReinforcedTroopsAmountByLevel(int level)
@@ -1001,10 +1001,10 @@ public class RN_GameManager : MonoBehaviour
         bIsGameOver = true;
 
         // The owner of hex 0 decides whose colour the end screen shows.
-        int myFactionColorID = BringHexUnitByID(0).factionID;
+        int myFactionID = BringHexUnitByID(0).factionID;
 
         hud.isGameOn = false;
-        gameEndManager.Enable(factionsList[myFactionColorID].iColorID, true);
+        gameEndManager.Enable(factionsList[myFactionID].iColorID, true);
     }
 
     void EndGameWithDefeat()
@@ -1012,11 +1012,11 @@ public class RN_GameManager : MonoBehaviour
         musicManager.Disable();
         bIsGameOver = true;
 
-        int myFactionColorID = BringHexUnitByID(0).factionID;
+        int myFactionID = BringHexUnitByID(0).factionID;
 
         hud.isGameOn = false;
         ai.Halt();
-        gameEndManager.Enable(factionsList[myFactionColorID].iColorID, false);
+        gameEndManager.Enable(factionsList[myFactionID].iColorID, false);
     }
 
     bool CheckIfAllPlayersAreDefeated()

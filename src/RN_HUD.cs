@@ -304,9 +304,9 @@ public class RN_HUD : MonoBehaviour
         this.hexUnitReinforced = hexUnit;
     }
 
-    public void SetSliderMax(int _k)
+    public void SetSliderMax(int _sliderMax)
     {
-        this.sliderMax = _k;
+        this.sliderMax = _sliderMax;
     }
 
     /// <summary>
@@ -408,29 +408,29 @@ public class RN_HUD : MonoBehaviour
         clrTmp.a = 0.95f;
         GUI.color = clrTmp;
 
-        float f = 0;
+        float fSliderWidth = 0;
         float fStart = 0;
 
         if (gm.currentPhase == (int)RN_GameManager.PHASE.REINFORCEMENT)
         {
-            f = rectEndTurnButton.x - X(330);
+            fSliderWidth = rectEndTurnButton.x - X(330);
 
-            f = rectPhases.x - X(320);
+            fSliderWidth = rectPhases.x - X(320);
 
             if (Aspect() > 1.599f && !gm.IsPhoneMapOpen()) //3g/4n hariç
             {
-                f = rectPhases.x - X(330);
+                fSliderWidth = rectPhases.x - X(330);
             }
             else
             {
-                f = rectEndTurnButton.x - X(450);
+                fSliderWidth = rectEndTurnButton.x - X(450);
             }
             fStart = X(270);
         }
         else
 
         {
-            f = rectAdvanceButton.x - X(120);
+            fSliderWidth = rectAdvanceButton.x - X(120);
             fStart = X(50);
         }
 
@@ -439,16 +439,16 @@ public class RN_HUD : MonoBehaviour
         if (Aspect() > 1.599f) //3g,4n hariç
         {
 
-            sliderRect = new Rect(fStart, Y(715), f, Y(10));
+            sliderRect = new Rect(fStart, Y(715), fSliderWidth, Y(10));
 
-            rectBackground = new Rect(sliderRect.x - X(40), Y(678), f + X(120, true), Y(90));
+            rectBackground = new Rect(sliderRect.x - X(40), Y(678), fSliderWidth + X(120, true), Y(90));
         }
         else
         {
 
-            sliderRect = new Rect(fStart, Y(715), f, Y(20));
+            sliderRect = new Rect(fStart, Y(715), fSliderWidth, Y(20));
 
-            rectBackground = new Rect(sliderRect.x - X(40), Y(678), f + X(100), Y(90f));
+            rectBackground = new Rect(sliderRect.x - X(40), Y(678), fSliderWidth + X(100), Y(90f));
         }
 
         GUI.Box(rectBackground, string.Empty, guiStyleBox);

@@ -116,19 +116,19 @@ public class RN_PauseMenu : RN_UiBase {
         DrawQualityDecreaseButton(rect, iQuality,cOpaque);
 
         float fSpace = X(10f,true);
-        Rect r2 = rect;
-        r2.x = rect.x+rect.width+fSpace;
-        r2.width = X(209f,true);
-        r2.height = Y(65f);
-        r2.y -= Y(5f);
+        Rect rectQualityName = rect;
+        rectQualityName.x = rect.x+rect.width+fSpace;
+        rectQualityName.width = X(209f,true);
+        rectQualityName.height = Y(65f);
+        rectQualityName.y -= Y(5f);
 
         // The font size set here on gsButton is copied by the Resume, Main Menu and Quit buttons,
         // so this method must run before them in the same pass.
         gsButton.fontSize =(int) Y(32f);
-        Button(gsButton,r2,dzgQualities[iQuality]);
+        Button(gsButton,rectQualityName,dzgQualities[iQuality]);
 
         // Only x moves, so the forward arrow keeps the back arrow's size and height.
-        rect.x = r2.xMax+fSpace;
+        rect.x = rectQualityName.xMax+fSpace;
 
         DrawQualityIncreaseButton(rect, iQuality,cOpaque);
     }
@@ -181,18 +181,18 @@ public class RN_PauseMenu : RN_UiBase {
     /// </summary>
     public void DrawQuitConfirmation() {
         float width = X(542f,true);
-        Rect r = new Rect((Screen.width-width)/2f,Y(400f), width, Y(259f));
-        GUI.DrawTexture(r,RN_Language.IsEnglish()? texQuitConfirmationBgEng : texQuitConfirmationBgTr );
+        Rect rectDialog = new Rect((Screen.width-width)/2f,Y(400f), width, Y(259f));
+        GUI.DrawTexture(rectDialog,RN_Language.IsEnglish()? texQuitConfirmationBgEng : texQuitConfirmationBgTr );
         
-        float width2 = X(185f,true);
-        Rect r2 = new Rect( Screen.width/2f-width2-X(40f,false), r.y+Y(157f),
-                            width2, Y(57f) );
-        DrawQuitOkayButton(r2);
+        float buttonWidth = X(185f,true);
+        Rect rectButton = new Rect( Screen.width/2f-buttonWidth-X(40f,false), rectDialog.y+Y(157f),
+                            buttonWidth, Y(57f) );
+        DrawQuitOkayButton(rectButton);
         // Mirror of the okay button: starts 40 units right of the centre instead of ending 40
         // units left of it.
-        r2 = new Rect( Screen.width/2f+                    X(40f,false), r.y+Y(157f),
-                    width2, Y(57f) );
-        DrawQuitCancelButton(r2);
+        rectButton = new Rect( Screen.width/2f+                    X(40f,false), rectDialog.y+Y(157f),
+                    buttonWidth, Y(57f) );
+        DrawQuitCancelButton(rectButton);
         
     }
 
@@ -229,7 +229,7 @@ public class RN_PauseMenu : RN_UiBase {
             whole.height += Y(90f);
         }
 
-        Rect rectQualityLabel = new Rect(   whole.x,
+        Rect rectLabel = new Rect(   whole.x,
                                             whole.y +Y(20f),
                                             totalWidth/2f, Y(55f));
         GUI.DrawTexture(whole, texTransparent);
@@ -239,14 +239,14 @@ public class RN_PauseMenu : RN_UiBase {
         // Font size is scaled by width (X) while row heights use Y, so text and rows scale
         // differently on unusual aspect ratios.
         guiStyleText.fontSize = (int) X(35f,true);
-        GUI.Label(rectQualityLabel,dzgSound.s,guiStyleText);
+        GUI.Label(rectLabel,dzgSound.s,guiStyleText);
 
         // Switches start at the right edge of the label column, which is half the box width.
-        float fSwitchOffsetX = rectQualityLabel.xMax;
+        float fSwitchOffsetX = rectLabel.xMax;
 
         Rect rSwitch = new Rect(
             fSwitchOffsetX+X(110,true),
-            rectQualityLabel.y+Y(6f),
+            rectLabel.y+Y(6f),
             X(97f,true),
             Y(55f)
         );
@@ -255,38 +255,38 @@ public class RN_PauseMenu : RN_UiBase {
         rSwitch.y+=fDifferenceY;
 
         // Music
-        rectQualityLabel.y+=fDifferenceY;
-        GUI.Label(rectQualityLabel,dzgMusic.s,guiStyleText);
+        rectLabel.y+=fDifferenceY;
+        GUI.Label(rectLabel,dzgMusic.s,guiStyleText);
 
         DrawMusicSwitchButton(rSwitch);
         rSwitch.y+=fDifferenceY;
         
         // Trees
-        rectQualityLabel.y+=fDifferenceY;
-        GUI.Label(rectQualityLabel,dzgTrees.s,guiStyleText);
+        rectLabel.y+=fDifferenceY;
+        GUI.Label(rectLabel,dzgTrees.s,guiStyleText);
 
         DrawTreeSwitchButton(rSwitch);
         rSwitch.y+=fDifferenceY;
         
         // Tutorial
-        rectQualityLabel.y+=fDifferenceY;
-        GUI.Label(rectQualityLabel,dzgTutorial.s,guiStyleText);
+        rectLabel.y+=fDifferenceY;
+        GUI.Label(rectLabel,dzgTutorial.s,guiStyleText);
         DrawTutorialSwitchButton(rSwitch,bIsPauseScreen);
         rSwitch.y+=fDifferenceY;
 
         // Quality
-        rectQualityLabel.y+=fDifferenceY;
+        rectLabel.y+=fDifferenceY;
 
-        GUI.Label(rectQualityLabel,dzgQuality.s,guiStyleText);
+        GUI.Label(rectLabel,dzgQuality.s,guiStyleText);
         // Quality row is drawn from the switch column's left edge, not the switch rect, because it
         // is wider than one switch.
         DrawQualitySettings(fSwitchOffsetX,rSwitch.y,Color.white);
         rSwitch.y+=fDifferenceY;
 
         // Instant AI
-        rectQualityLabel.y+=fDifferenceY;
+        rectLabel.y+=fDifferenceY;
 
-        GUI.Label(rectQualityLabel,dzgInstantAi.s,guiStyleText);
+        GUI.Label(rectLabel,dzgInstantAi.s,guiStyleText);
         
         DrawInstantAiSwitchButton(rSwitch);
         return whole;

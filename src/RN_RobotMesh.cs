@@ -86,11 +86,11 @@ public class RN_RobotMesh : MonoBehaviour {
     /// also sets 0 on failure, so a bad suffix yields 0, not -1.
     /// </summary>
     public int ParseIdFromName(string _name) {
-        const string doesThisContain = "RobotMesh ";
+        const string namePrefix = "RobotMesh ";
         int id=-1;
 
-        if (_name.Contains(doesThisContain)==true) {
-            _name = _name.Replace(doesThisContain,string.Empty);
+        if (_name.Contains(namePrefix)==true) {
+            _name = _name.Replace(namePrefix,string.Empty);
             int.TryParse(_name,out id);
         }
         return id;

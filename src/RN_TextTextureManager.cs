@@ -91,13 +91,13 @@ public class RN_TextTextureManager : MonoBehaviour
             planesNeeded++;
         }
 
-        float notUsedPlaces = planesNeeded * diffBetweenDigits;
+        float totalWidth = planesNeeded * diffBetweenDigits;
         for (i = 0; i < planesNeeded; i++)
         {
             numberPlanes[i].renderer.enabled = true;
             // Plane 0 holds the units and sits at the highest x. With 2 planes and a spacing of 1,
             // the offsets are -1 and 0, giving x + 1 and x.
-            offset = -(notUsedPlaces / 2) + i * diffBetweenDigits;
+            offset = -(totalWidth / 2) + i * diffBetweenDigits;
             newPos = transform.position;
             newPos.x = newPos.x - offset;
             diff = newPos - numberPlanes[i].transform.position;
